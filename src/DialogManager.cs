@@ -135,7 +135,7 @@ public class DialogManager : MonoBehaviour
         }
         else
         {
-            // Not enough tokens: only the state changes to Shop; no tokens are taken.
+            // Not enough tokens: the shop opens; no tokens are taken.
             OpenShop();
         }
 
@@ -144,6 +144,7 @@ public class DialogManager : MonoBehaviour
     public void OpenShop()
     {
         gameManager.gameState = GameManager.GameState.Shop;
+        ShowShop();
     }
 
     public void OnShowDialog()
@@ -163,7 +164,7 @@ public class DialogManager : MonoBehaviour
 
         if (SocialManager.instance.isLogedIn)
         {
-            Social.Active.ReportScore(bestScore, "LEADERBOARD_ID_PLACEHOLDER", (bool success) =>
+            Social.Active.ReportScore(bestScore, DashFleetID.leaderboard_dash_fleet, (bool success) =>
             {
                 Debug.Log(success ? "Reported score to leaderboard successfully" : "Failed to report score");
             });

@@ -119,26 +119,29 @@ public class GameManager : MonoBehaviour {
     // Update is called once per frame
     void Update () {
 
-        // The number keys set currentCharacter, but ChooseParrot then replaces it with the stored
-        // choice.
+        // The number keys store their character as the chosen one, which ChooseParrot then spawns.
         if(Input.GetKeyDown(KeyCode.Alpha1))
         {
             currentCharacter = "parrot";
+            PlayerPrefs.SetInt("CurrentCharacter", System.Array.IndexOf(playableCharacters, currentCharacter));
             ChooseParrot();
         };
         if (Input.GetKeyDown(KeyCode.Alpha2))
         {
             currentCharacter = "bat";
+            PlayerPrefs.SetInt("CurrentCharacter", System.Array.IndexOf(playableCharacters, currentCharacter));
             ChooseParrot();
         };
         if (Input.GetKeyDown(KeyCode.Alpha3))
         {
             currentCharacter = "bee";
+            PlayerPrefs.SetInt("CurrentCharacter", System.Array.IndexOf(playableCharacters, currentCharacter));
             ChooseParrot();
         };
         if (Input.GetKeyDown(KeyCode.Alpha4))
         {
             currentCharacter = "unicorn";
+            PlayerPrefs.SetInt("CurrentCharacter", System.Array.IndexOf(playableCharacters, currentCharacter));
             ChooseParrot();
         };
 

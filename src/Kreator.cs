@@ -146,7 +146,7 @@ public class Kreator : MonoBehaviour {
 			yield return new WaitForSeconds (10f);
 
 			if(!deathHappened){
-			Social.ReportProgress("ACHIEVEMENT_ID_PLACEHOLDER", 100.0, (bool success) => {});
+			Social.ReportProgress(DashFleetID.achievement_meteor_dodger, 100.0, (bool success) => {});
 			}
 
 

@@ -135,8 +135,8 @@ public class MMenuManager : MonoBehaviour {
 
 		currentCharacterId++;
 
-		// Wraps after id 1, so only the first two playableCharacters can be chosen.
-		if(currentCharacterId > 1)
+		// Wraps after the last of playableCharacters.
+		if(currentCharacterId > playableCharacters.Length - 1)
 			currentCharacterId = 0;
 		
 

@@ -34,6 +34,7 @@ public class SocialManager : MonoBehaviour {
         .RequireGooglePlus()
         .Build();
 
+        PlayGamesPlatform.InitializeInstance(config);
         PlayGamesPlatform.DebugLogEnabled = true;
         // Activating makes Play Games the Social platform, so the Social calls below go to it.
         PlayGamesPlatform.Activate();
@@ -44,7 +45,7 @@ public class SocialManager : MonoBehaviour {
         // Scores are dropped without a message while the player is not signed in.
         if (isLogedIn)
         {
-            Social.ReportScore(score, "YOUR_LEADERBOARD_ID", (bool success) =>
+            Social.ReportScore(score, DashFleetID.leaderboard_dash_fleet, (bool success) =>
             {
                 Debug.Log(success ? "Reported score to leaderboard successfully" : "Failed to report score");
             });

@@ -65,6 +65,7 @@ public class SpinWheelManager : MonoBehaviour {
         {
 
             spinButtonText.text = "SPIN (FREE)";
+            spinButton.GetComponent<Button>().interactable = true;
         }
         else
         {
@@ -101,6 +102,10 @@ public class SpinWheelManager : MonoBehaviour {
             tokenManager.RemoveTokens(150);
             tokenManager.SaveTokens();
         }
+        else
+        {
+            freeSpins--;
+        }
 
         // Stays disabled for the 7 second spin; EndSpin re-checks it through CheckSpinButton.
         spinButton.GetComponent<Button>().interactable = false;
@@ -125,6 +130,7 @@ public class SpinWheelManager : MonoBehaviour {
             .SetEase(Ease.OutQuad)
             .OnComplete(()=> 
             {
+                PayReward(wheelValues[_valueID].wheelRewardType);
                 EndSpin();
             });
         
@@ -134,6 +140,15 @@ public class SpinWheelManager : MonoBehaviour {
     public void EndSpin()
     {
         CheckSpinButton();
+    }
+
+    // Fifty pays 50, HundredFifty 150, FourHundredFifty 450 and Random one of the three.
+    void PayReward(WheelValue.WheelRewardType rewardType)
+    {
+        int[] rewards = { 50, 150, 450 };
+        int reward = rewardType == WheelValue.WheelRewardType.Random ? rewards[Random.Range(0, 3)] : rewards[(int)rewardType];
+        tokenManager.AddTokens(reward);
+        tokenManager.SaveTokens();
     }
 
 }
