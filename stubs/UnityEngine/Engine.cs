@@ -307,7 +307,8 @@ namespace UnityEngine
                     BoxCollider a = boxes[i], b = boxes[j];
                     if (!Overlap(a, b) || (a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null)) continue;
                     now.Add((a, b));
-                    if (touching.Contains((a, b)) || touching.Contains((b, a))) continue;
+                    // A collider turned off by an earlier message of this step sends no more.
+                    if (touching.Contains((a, b)) || touching.Contains((b, a)) || !a.enabled || !b.enabled) continue;
                     Touch(a, b);
                     Touch(b, a);
                 }

@@ -73,6 +73,7 @@ namespace UnityEngine
         public void SetActive(bool value) { active = value; }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
         public T AddComponent<T>() where T : Component, new()
         {
@@ -132,6 +133,8 @@ namespace UnityEngine
         public Quaternion rotation = Quaternion.identity;
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentTransform;
+
+        public int childCount { get { return children.Count; } }
 
         public Vector3 position
         {
