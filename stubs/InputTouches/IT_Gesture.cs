@@ -7,6 +7,8 @@ public class ChargedInfo { }
 
 public class SwipeInfo { }
 
+// Nothing raises these events here.
+#pragma warning disable CS0067
 public static class IT_Gesture
 {
     public static event Action<ChargedInfo> onChargingE, onChargeStartE, onChargeEndE;
