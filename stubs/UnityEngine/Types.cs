@@ -79,7 +79,6 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime;
-        public static float time { get { return (float)Engine.clock; } }
     }
 
     public enum KeyCode { Escape, RightArrow, Alpha1, Alpha2, Alpha3, Alpha4 }
