@@ -114,6 +114,12 @@ namespace DG.Tweening
             return Add(target, duration, t => set(from + (to - from) * t));
         }
 
+        // Fades the alpha from the target's colour now to endValue.
+        internal static Tween Fade(UnityEngine.Object target, Color from, float endValue, float duration, Action<Color> set)
+        {
+            return Add(target, duration, t => set(new Color(from.r, from.g, from.b, from.a + (endValue - from.a) * t)));
+        }
+
         public static Tween To(Action<float> setter, float startValue, float endValue, float duration)
         {
             return Add(null, duration, t => setter(startValue + (endValue - startValue) * t));
@@ -166,8 +172,7 @@ namespace DG.Tweening
 
         public static Tween DOFade(this Image target, float endValue, float duration)
         {
-            Color from = target.color;
-            return DOTween.Add(target, duration, t => target.color = new Color(from.r, from.g, from.b, from.a + (endValue - from.a) * t));
+            return DOTween.Fade(target, target.color, endValue, duration, c => target.color = c);
         }
     }
 
@@ -175,8 +180,7 @@ namespace DG.Tweening
     {
         public static Tween DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            Color from = target.color;
-            return DOTween.Add(target, duration, t => target.color = new Color(from.r, from.g, from.b, from.a + (endValue - from.a) * t));
+            return DOTween.Fade(target, target.color, endValue, duration, c => target.color = c);
         }
     }
 }
