@@ -123,6 +123,14 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children.ToList()) Collect(child.gameObject, inactiveToo, list);
         }
 
+        // The object and all below it, inactive ones too.
+        static List<GameObject> Tree(GameObject go)
+        {
+            List<GameObject> tree = new List<GameObject>();
+            Collect(go, true, tree);
+            return tree;
+        }
+
         static List<MonoBehaviour> Behaviours(GameObject go)
         {
             return go.components.OfType<MonoBehaviour>().ToList();
@@ -155,9 +163,7 @@ namespace UnityEngine
 
         internal static void Wake(GameObject go)
         {
-            List<GameObject> tree = new List<GameObject>();
-            Collect(go, true, tree);
-            foreach (GameObject g in tree)
+            foreach (GameObject g in Tree(go))
                 foreach (MonoBehaviour mb in Behaviours(g))
                     if (!mb.awoken)
                     {
@@ -207,8 +213,7 @@ namespace UnityEngine
         {
             GameObject go = obj as GameObject;
             if (go == null) return;
-            List<GameObject> tree = new List<GameObject>();
-            Collect(go, true, tree);
+            List<GameObject> tree = Tree(go);
             foreach (GameObject g in tree)
                 foreach (MonoBehaviour mb in Behaviours(g))
                     if (mb.awoken)
