@@ -83,7 +83,7 @@ public class Kreator : MonoBehaviour {
 		if(GameManager.current.points >= 8 && GameManager.current.points < 16)
 			randomTotem = Random.Range (0, 3);
 		
-		if(GameManager.current.points >= 16 && GameManager.current.points < 30)
+		if(GameManager.current.points >= 16 && GameManager.current.points < 40)
 			randomTotem = Random.Range (0, 5);
 
 		if(GameManager.current.points >= 40 && GameManager.current.points < 50)
@@ -153,7 +153,8 @@ public class Kreator : MonoBehaviour {
 			// Cleared so each shower judges survival on its own.
 			deathHappened = false;
 			
-			GameObject.Find("red_overlay").GetComponent<SpriteRenderer>().DOFade(0,0.5f);
+			if(GameObject.Find("red_overlay") != null)
+				GameObject.Find("red_overlay").GetComponent<SpriteRenderer>().DOFade(0,0.5f);
 
 			meteorsFalling = false;
 

@@ -279,6 +279,7 @@ public class JobTests : GameTest
         Assert.True(Printed("[music] meteorMusic"));
         Assert.True(Printed("[particles] meteor_particle"));
         Assert.Equal(0.8f, Get<SpriteRenderer>("red_overlay").color.a, 2);
+        UnityEngine.Object.Destroy(GameObject.Find("red_overlay"));
         int spawned = UnityEngine.Object.FindObjectsOfType<TotemManager>().Length;
         Do("wait 9.6");
         Assert.True(UnityEngine.Object.FindObjectsOfType<TotemManager>().Length <= spawned);

@@ -85,6 +85,10 @@ public class RuleTests : GameTest
         Game.points = 50;
         for (int i = 0; i < 1200; i++, Engine.Frame()) highest = Math.Max(highest, kreator.randomTotem);
         Assert.InRange(highest, 5, 6);
+        Game.points = 35;
+        kreator.randomTotem = 6;
+        for (int i = 0; i < 600; i++) Engine.Frame();
+        Assert.InRange(kreator.randomTotem, 0, 4);
     }
 
     [Fact]
