@@ -37,8 +37,9 @@ public class MMenuManager : MonoBehaviour {
 	void Start () {
 
 
-        // Turns sound on at every menu start, whatever was stored before.
-        PlayerPrefs.SetInt("SoundOn", 1);
+        // Turns sound on for a new player; a stored choice is kept.
+        if (!PlayerPrefs.HasKey("SoundOn"))
+            PlayerPrefs.SetInt("SoundOn", 1);
 
         GameObject.Find("Music").GetComponent<AudioSource>().clip = GameObject.Find("Music").GetComponent<Music>().fflChiptune;
        GameObject.Find("Music").GetComponent<AudioSource>().Play();

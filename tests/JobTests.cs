@@ -32,6 +32,10 @@ public class JobTests : GameTest
         Assert.True(Printed("[music] fflChiptune"));
         Assert.True(SocialManager.instance.isLogedIn);
         Assert.True(PlayGamesPlatform.Instance.configuration.savedGames);
+        PlayerPrefs.SetInt("SoundOn", 0);
+        Host.Start();
+        Menu();
+        Assert.Equal(0, PlayerPrefs.GetInt("SoundOn"));
     }
 
     [Fact]
