@@ -44,7 +44,9 @@ public class DialogManagerPause : MonoBehaviour
     public void PauseGame()
     {
        
-        Time.timeScale = 0f;
+        // A resume before the slide finished has already set the state back to Game.
+        if (gameManager.gameState == GameManager.GameState.Pause)
+            Time.timeScale = 0f;
     }
 
 }

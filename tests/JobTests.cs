@@ -267,6 +267,8 @@ public class JobTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(GameManager.GameState.Game, Game.gameState);
         Assert.Equal(1000f, Get<RectTransform>("pause_panel").anchoredPosition.y, 2);
+        Do("call pause_panel OnShowDialog", "wait 0.1", "call pause_panel OnHideDialog", "wait 1");
+        Assert.Equal(1f, Time.timeScale);
         Do("call pause_panel OnShowDialog", "wait 0.6", "call pause_panel OnLoadMMenu", "wait 0.1");
         Assert.Equal("mainmenu", Application.loadedLevelName);
         Assert.Equal(1f, Time.timeScale);
