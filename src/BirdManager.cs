@@ -98,7 +98,7 @@ public class BirdManager : MonoBehaviour
                 if (Input.GetMouseButtonDown(0))
                 {
                     Debug.Log("dobio touch");
-                    FlapBack(120);
+                    FlapBack(-120);
                 }
                 if (Input.GetMouseButtonDown(1))
                 {

@@ -48,6 +48,7 @@ public class SFX : MonoBehaviour {
         Messenger.RemoveListener("parrot flap", OnFlap);
         Messenger.RemoveListener("parrot hit", OnHit);
         Messenger.RemoveListener("parrot boost", OnParrotBoost);
+        Messenger.RemoveListener("parrot charge", OnParrotCharge);
         Messenger.RemoveListener("revive sound", OnReviveSound);
         Messenger.RemoveListener("points up", OnPointsUp);
         Messenger.RemoveListener("coins up", OnCoinsUp);
