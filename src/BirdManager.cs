@@ -233,7 +233,7 @@ public class BirdManager : MonoBehaviour
     public void BirdDie()
     {
 
-        GameObject go = Instantiate(featherDie, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity) as GameObject;
+        Instantiate(featherDie, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
 
         Messenger.Broadcast("parrot hit");
         state = ParrotState.Hit;
@@ -256,7 +256,7 @@ public class BirdManager : MonoBehaviour
 
         foreach(GameObject t in totemsToRemove)
         {
-            GameObject go = Instantiate(Resources.Load<GameObject>("totem_destroy_particle"), new Vector3(t.transform.position.x, t.transform.position.y, t.transform.position.z), Quaternion.identity) as GameObject;
+            Instantiate(Resources.Load<GameObject>("totem_destroy_particle"), new Vector3(t.transform.position.x, t.transform.position.y, t.transform.position.z), Quaternion.identity);
             Destroy(t);
         }
 
@@ -269,7 +269,7 @@ public class BirdManager : MonoBehaviour
     public IEnumerator ReviveSequence()
     {
         gameObject.transform.position = new Vector3(0f, 0f, 0f);
-        GameObject reviveParticle = Instantiate(Resources.Load<GameObject>("revive_particle"), new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity) as GameObject;
+        Instantiate(Resources.Load<GameObject>("revive_particle"), new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity);
         Messenger.Broadcast("revive sound");
         gameObject.GetComponent<SpriteRenderer>().enabled = true;
         gameObject.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);

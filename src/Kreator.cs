@@ -63,7 +63,7 @@ public class Kreator : MonoBehaviour {
 		// totems.
 		if(randomTotem <= totems.Length - 1 && !meteorsFalling){
 
-			GameObject instantiatedObject = Instantiate(totems[randomTotem],new Vector3(transform.position.x,transform.position.y,transform.position.z),Quaternion.identity) as GameObject;
+			Instantiate(totems[randomTotem],new Vector3(transform.position.x,transform.position.y,transform.position.z),Quaternion.identity);
 
 		}
 
@@ -135,7 +135,7 @@ public class Kreator : MonoBehaviour {
 
 
 			// Index 7 holds the meteor spawner, so totems needs at least eight entries.
-			GameObject meteorObject = Instantiate(totems[7],new Vector3(0f,0,0f),Quaternion.identity) as GameObject;
+			GameObject meteorObject = Instantiate(totems[7],new Vector3(0f,0,0f),Quaternion.identity);
 			meteorObject.name = "meteor_spawner";
 
 			meteorsFalling = true;

@@ -112,7 +112,7 @@ public class SpinWheelManager : MonoBehaviour {
 
         // The int overload of Random.Range excludes its maximum, so the index is 0 to 6 and
         // wheelValues needs at least 7 entries.
-        int randomChoice = Mathf.FloorToInt(Random.Range(0, 7));
+        int randomChoice = Random.Range(0, 7);
         //Calling the Spin function as per our random value.
         SpinWheel(randomChoice);
 	}

@@ -21,7 +21,7 @@ public class TileSprite : MonoBehaviour {
 		// blueprint takes the original's place. For example, a height of 3.4 rounds to 3, giving
 		// copies 1 and 2 steps down.
 		for (int i = 1; i < (int)Mathf.Round(sprite.bounds.size.y); i++) {
-			GameObject currTile = (GameObject)Instantiate(blueprint);
+			GameObject currTile = Instantiate(blueprint);
 			currTile.transform.position = transform.position - new Vector3(0, spriteSize.y, 0) * i;
             currTile.transform.parent = this.transform;
 		}

@@ -15,7 +15,7 @@ public class Token : MonoBehaviour {
 	{
 		//This will instantiate the explosion...
 
-		Object collect = Instantiate(collectEffect, transform.position, transform.rotation);
+		Instantiate(collectEffect, transform.position, transform.rotation);
 
         //This broadcast will add the value of our tokens
         Messenger.Broadcast<int>("add tokens", value);

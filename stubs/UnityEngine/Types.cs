@@ -61,7 +61,6 @@ namespace UnityEngine
     {
         public static float Clamp(float value, float min, float max) { return Math.Clamp(value, min, max); }
         public static float Round(float f) { return MathF.Round(f); }
-        public static int FloorToInt(float f) { return (int)MathF.Floor(f); }
     }
 
     public static class Random
