@@ -274,7 +274,7 @@ public class BirdManager : MonoBehaviour
         gameObject.GetComponent<SpriteRenderer>().enabled = true;
         gameObject.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
 
-        ShortcutExtensions43.DOFade(gameObject.GetComponent<SpriteRenderer>(), 1f, 2f);
+        gameObject.GetComponent<SpriteRenderer>().DOFade(1f, 2f);
 
 
         yield return new WaitForSeconds(2f);

@@ -125,7 +125,7 @@ public class DialogManager : MonoBehaviour
         // price.
         if (tokenManager.totalTokenQuantity >= numberOfRevives * 50)
         {
-            ShortcutExtensions46.DOFade(blackBack.GetComponent<Image>(), 0f, 2f);
+            blackBack.GetComponent<Image>().DOFade(0f, 2f);
             tokenManager.RemoveTokens(numberOfRevives * 50);
             tokenManager.SaveTokens();
             dialogScore.GetComponent<RectTransform>().DOAnchorPos(new Vector2(0, 1000), 1, false).OnComplete(ContinueLevel);
@@ -159,7 +159,7 @@ public class DialogManager : MonoBehaviour
         // Reports the stored best score, not this run's points; OnAddPoint keeps it current.
         int bestScore = PlayerPrefs.GetInt("BestScore");
 
-        ShortcutExtensions46.DOFade(blackBack.GetComponent<Image>(), 0.6f, 2f);
+        blackBack.GetComponent<Image>().DOFade(0.6f, 2f);
         dialogScore.GetComponent<RectTransform>().DOAnchorPos(new Vector2(0, 30), 1, false).OnComplete(OnShowScore);
 
         if (SocialManager.instance.isLogedIn)
@@ -174,7 +174,7 @@ public class DialogManager : MonoBehaviour
     public void OnHideDialog()
     {
         gameManager.gameState = GameManager.GameState.Game;
-        ShortcutExtensions46.DOFade(blackBack.GetComponent<Image>(), 0f, 2f);
+        blackBack.GetComponent<Image>().DOFade(0f, 2f);
         dialogScore.GetComponent<RectTransform>().DOAnchorPos(new Vector2(0, 1300), 1, false).OnComplete(RestartLevel);
     }
     
@@ -206,13 +206,13 @@ public class DialogManager : MonoBehaviour
     public void ShowShop()
     {
         shopPanel.GetComponent<RectTransform>().DOAnchorPos(new Vector2(0, 0), 1, false);
-        ShortcutExtensions46.DOFade(blackBack.GetComponent<Image>(), 0.6f, 2f);
+        blackBack.GetComponent<Image>().DOFade(0.6f, 2f);
         blackBack.GetComponent<Image>().raycastTarget = true;
     }
     public void HideShop()
     {
         shopPanel.GetComponent<RectTransform>().DOAnchorPos(new Vector2(-1500, 0), 1, false);
-        ShortcutExtensions46.DOFade(blackBack.GetComponent<Image>(), 0f, 2f);
+        blackBack.GetComponent<Image>().DOFade(0f, 2f);
         blackBack.GetComponent<Image>().raycastTarget = false;
     }
 

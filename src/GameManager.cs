@@ -250,7 +250,7 @@ public class GameManager : MonoBehaviour {
     {
         chargeSliderWhite.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
         // Five yoyo loops of 0.2 seconds flash the overlay, then reset the slider.
-        ShortcutExtensions46.DOFade(chargeSliderWhite.GetComponent<Image>(), 1f, 0.2f).SetLoops(5, LoopType.Yoyo).OnComplete(OnChargeResetSlider);
+        chargeSliderWhite.GetComponent<Image>().DOFade(1f, 0.2f).SetLoops(5, LoopType.Yoyo).OnComplete(OnChargeResetSlider);
         
     }
     public void OnChargeStopSlider()
